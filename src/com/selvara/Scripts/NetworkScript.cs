@@ -257,4 +257,40 @@ public class NetworkScript : Photon.MonoBehaviour
             Debug.Log("Instancio pieza numero: "+ (i+1));
         }
     }
+
+    [PunRPC]
+    public void CentrarCuboOnline()
+    {
+        cuadrado = GameObject.FindWithTag("Tablero");
+        cuadrado.transform.SetParent(MoldeOnline.transform,false);
+    }
+
+    [PunRPC]
+    //coloca cada pieza en su casilla inicial: jugador 1 en las filas 0 a 2, jugador 2 en las filas 5 a 7
+    public void posicionarPiezasIniciales()
+    {
+        int i = 0;
+        for (int y = 0; y < 8; y++)
+        {
+            for (int x = (y % 2); x < 8 && (y < 3 || y > 4); x += 2)
+            {
+                posicionesIniciales[i] = x + "," + y;
+                GameObject pieza = GameObject.Find("Pieza (" + (i + 1) + ")(Clone)");
+                if (pieza != null)//la pieza que aún no llegó se pasa por alto
+                {
+                    pvs[i] = pieza.GetComponent<PhotonView>();
+                    pieza.transform.SetParent(cuadrado.transform, false);
+                    pieza.transform.localPosition = new Vector2(x, y);
+                }
+                i++;
+            }
+        }
+    }
+
+    [PunRPC]
+    public void imprimirStats()
+    {
+        stats = "Turno: Jugador " + turnoDeJugador + "\nMuertes Jugador 1: " + contadorMuertesJugador1 + "\nMuertes Jugador 2: " + contadorMuertesJugador2 + "\nGanador: " + jugadorGanador;
+        listaDatosTxt.text = stats;
+    }
 }
