@@ -92,7 +92,7 @@ public static class PhotonNetwork
     {
         while (conexion.llegadas.TryDequeue(out var m))
         {
-            var vista = m["vista"] == null ? null : PhotonView.Find((int)m["vista"]);
+            var comportamientos = PhotonView.Find((int?)m["vista"] ?? 0)?.gameObject.GetComponents<MonoBehaviour>();
             switch ((string)(m["tipo"] ?? m["op"]))
             {
                 case "joined":
@@ -102,18 +102,14 @@ public static class PhotonNetwork
                     break;
                 case "inst": Construir(m); break;
                 case "rpc":
-                    if (vista == null) Debug.Log("RPC " + m["metodo"] + ": no existe la vista " + m["vista"]);
-                    else foreach (var mb in vista.gameObject.GetComponents<MonoBehaviour>())
+                    if (comportamientos == null) Debug.Log("RPC " + m["metodo"] + ": no existe la vista " + m["vista"]);
+                    else foreach (var mb in comportamientos)
                     {
                         var metodo = PlayerLoop.Method(mb, (string)m["metodo"]);
                         if (metodo != null && metodo.IsDefined(typeof(PunRPC), false)) PlayerLoop.Invoke(mb, metodo, Valores(m["args"]));
                     }
                     break;
-                case "ser":
-                    var lectura = new PhotonStream(false, Valores(m["datos"]));
-                    foreach (var mb in vista?.gameObject.GetComponents<MonoBehaviour>() ?? new MonoBehaviour[0])
-                        PlayerLoop.Invoke(mb, "OnPhotonSerializeView", lectura, new PhotonMessageInfo());
-                    break;
+                case "ser": Serializar(comportamientos, new PhotonStream(false, Valores(m["datos"]))); break;
             }
         }
         if (DateTime.Now - conexion.pingEnviado > TimeSpan.FromSeconds(1))
@@ -126,11 +122,15 @@ public static class PhotonNetwork
         foreach (var vista in GameObject.escena.SelectMany(g => g.GetComponents<PhotonView>()).Where(v => v.isMine).ToList())
         {
             var escritura = new PhotonStream(true, null);
-            foreach (var mb in vista.gameObject.GetComponents<MonoBehaviour>())
-                PlayerLoop.Invoke(mb, "OnPhotonSerializeView", escritura, new PhotonMessageInfo());
+            Serializar(vista.gameObject.GetComponents<MonoBehaviour>(), escritura);
             if (escritura.escritos.Count > 0)
                 Enviar(new JsonObject { ["tipo"] = "ser", ["vista"] = vista.viewID, ["datos"] = JsonSerializer.SerializeToNode(escritura.escritos) }, false, false);
         }
+    }
+
+    static void Serializar(MonoBehaviour[] comportamientos, PhotonStream stream)
+    {
+        foreach (var mb in comportamientos ?? new MonoBehaviour[0]) PlayerLoop.Invoke(mb, "OnPhotonSerializeView", stream, new PhotonMessageInfo());
     }
 }
 
