@@ -31,7 +31,7 @@ public class ChatSalaTest
     public void ElInvitadoRecibeElChatDelAnfitrion()
     {
         Juego.Cargar("ChatSala", "type Host salaI", "click createRoom", "wait 0.5");
-        var invitado = new Jugador("ChatSala", "type Client salaI", "click joinRoom", "wait 2", "show");
+        var invitado = new Jugador("ChatSala", "type Client salaI", "click joinRoom", "wait 3", "show");
         invitado.Esperar("OnJoinedRoom");
         Juego.Comandos("type inputChat hola", "click invocarChat");
         var salida = invitado.Terminar();

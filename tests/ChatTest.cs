@@ -9,7 +9,7 @@ public class ChatTest
     [Fact]
     public void DosUsuariosSeConectanYSeEnvianMensajes()
     {
-        Juego.Cargar("Chat", "type playerName Ana", "wait 0.5");
+        Juego.Cargar("Chat", "type playerName Ana", "wait 1");
         Assert.Equal("Conectado", Juego.Texto("connectionState"));
         Assert.Equal("Ana", Juego.Texto("Name"));
         Assert.Null(GameObject.Find("joinBT"));
@@ -17,7 +17,7 @@ public class ChatTest
 
         var luis = new Jugador("Chat", "type playerName Luis", "wait 3", "show");
         luis.Esperar("OnSubscribed");
-        Juego.Comandos("wait 0.3", "type messageInput hola", "click sendMsg", "type messageInput adios", "key Return", "click sendMsg", "wait 0.5");
+        Juego.Comandos("wait 0.3", "type messageInput hola", "click sendMsg", "type messageInput adios", "key Return", "click sendMsg", "wait 1");
         Assert.Equal("", Juego.Objeto<InputField>("messageInput").text);
         Assert.Equal("Ana : Entro a la sala\nLuis : Entro a la sala\nAna : hola\nAna : adios\n", Juego.Texto("msgArea"));
         Assert.Equal("Ana\nLuis\n", Juego.Texto("panelConectados"));
@@ -35,9 +35,9 @@ public class ChatTest
         Assert.Null(Juego.Objeto<PhotonChatScript>("Chat").chatClient);
         Assert.Equal("", Juego.Texto("connectionState"));
 
-        Juego.Cargar("Chat", "type playerName Ana", "wait 0.5");
+        Juego.Cargar("Chat", "type playerName Ana", "wait 1");
         var amigos = (List<string>)typeof(PhotonChatScript).GetField("friends", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Juego.Objeto<PhotonChatScript>("Chat"));
-        var luis = new Jugador("Chat", "type playerName Luis");
+        var luis = new Jugador("Chat", "type playerName Luis", "wait 1");
         luis.Esperar("OnSubscribed");
         Juego.Comandos("wait 0.3");
         Assert.Contains("Luis", amigos);

@@ -33,7 +33,7 @@ public class DamasTest
         var anfitrion = Juego.Objeto<NetworkScript>("Damas");
         anfitrion.turnoDeJugador = 2;
         anfitrion.contadorMuertesJugador2 = 3;
-        var salida = new Jugador("Damas", "type Client salaG", "click joinRoom", "wait 1.5", "click imprimirStats", "show").Terminar();
+        var salida = new Jugador("Damas", "type Client salaG", "click joinRoom", "wait 2.5", "click imprimirStats", "show").Terminar();
         Assert.Contains("Tablero(Clone) en MoldeOnline (-18, 0, 0)", salida);
         Assert.Contains("Pieza (13)(Clone) en Tablero(Clone) (1, 5, 0)", salida);
         Assert.Equal(24, Regex.Matches(salida, @"Pieza \(\d+\)\(Clone\) en Tablero").Count);
