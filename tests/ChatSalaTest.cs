@@ -30,12 +30,11 @@ public class ChatSalaTest
     [Fact]
     public void ElInvitadoRecibeElChatDelAnfitrion()
     {
-        Juego.Cargar("ChatSala", "type Host salaI", "click createRoom", "wait 0.5");
-        var invitado = new Jugador("ChatSala", "type Client salaI", "click joinRoom", "wait 3", "show");
-        invitado.Esperar("OnJoinedRoom");
-        Juego.Comandos("type inputChat hola", "click invocarChat");
+        Juego.Cargar("ChatSala", "type Host salaI", "click createRoom", "wait 0.5", "type inputChat hola", "click invocarChat", "wait 0.8");
+        var invitado = new Jugador("ChatSala", "type Client salaI", "click joinRoom", "wait 2", "type inputChat que tal", "click invocarChat", "wait 1.5", "show");
         var salida = invitado.Terminar();
-        Assert.Contains("labelChat(Clone) en MoldeOnline (0, 0, 0) \"jugadorNum 1: hola \\n\"", salida);
+        Assert.Equal("jugadorNum 1: hola \njugadorNum 2: que tal \n", Juego.Texto("labelChat(Clone)"));
+        Assert.Contains("labelChat(Clone) en MoldeOnline (0, 0, 0) \"jugadorNum 1: hola \\njugadorNum 2: que tal \\n\"", salida);
         Assert.Contains("nombreUsuario (0, 0, 0) \"Usuario 2\"", salida);
     }
 }

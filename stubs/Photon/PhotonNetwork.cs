@@ -155,7 +155,7 @@ public class PhotonView : Photon.MonoBehaviour
 
 public class PhotonStream
 {
-    public readonly bool isWriting;
+    public bool isWriting;
     internal readonly List<object> escritos = new List<object>();
     object[] leidos;
     int pos;
@@ -166,11 +166,14 @@ public class PhotonStream
         leidos = incomingData;
     }
 
-    public void SendNext(object obj) => escritos.Add(obj);
+    public void SendNext(object obj) { if (isWriting) escritos.Add(obj); }
     public object ReceiveNext() => leidos[pos++];
+
+    public void ResetWriteStream() => escritos.Clear();
 
     public void SetReadStream(object[] incomingData, byte pos)
     {
+        isWriting = false;
         leidos = incomingData;
         this.pos = pos;
     }

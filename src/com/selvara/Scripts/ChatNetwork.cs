@@ -62,7 +62,7 @@ public class ChatNetwork : Photon.MonoBehaviour {
         {
             //Sincronización Chat solo jugador 2
             obs[0] = Temp;
-            stream.SetReadStream (obs, 0);//iniciar lista de items de sincronización
+            stream.ResetWriteStream();//iniciar lista de items de sincronización
             stream.SendNext(contenedorChat);//para la sincronización de ambos chats corregidos
             stream.SendNext(envioChat1);//indicador de si se envio o modifico un chat  
             stream.SendNext(contenedorChat1);
@@ -168,7 +168,8 @@ public class ChatNetwork : Photon.MonoBehaviour {
             pv = GetComponent<PhotonView>();
             inputChat = GameObject.FindWithTag("inputChat").GetComponent<InputField>();
             
-            GetComponent<PhotonView>().RPC("setChat1",PhotonTargets.AllViaServer);//activa setChat1,su función es darle el valor al contenedorChat
+            GetComponent<PhotonView>().RPC("setChat1",PhotonTargets.AllViaServer, jugadorNum, inputChat.text);//activa setChat1,su función es darle el valor al contenedorChat
+            inputChat.text = string.Empty;
              Debug.Log("invoco chat 1");
              StartCoroutine(imprimirDespues());
         
@@ -188,11 +189,10 @@ public class ChatNetwork : Photon.MonoBehaviour {
     }
 
     [PunRPC]
-    public void setChat1()
+    public void setChat1(int num, string texto)
     {
         
-        contenedorChat += "jugadorNum "+jugadorNum+": "+inputChat.text+" \n";
-        inputChat.text = string.Empty;
+        contenedorChat += "jugadorNum "+num+": "+texto+" \n";
         Debug.Log("setChat1 pv ismine");
         
     }
