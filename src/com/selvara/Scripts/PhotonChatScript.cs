@@ -141,26 +141,26 @@ public Text panelConectados;
   {
         Debug.Log ("OnStatusUpdated; User: " + user + ", Status: " + status + ", gotMessage: " + gotMessage + ", message: " + message);
         string lokiMsg = string.Empty;
-        if (status == (int)ChatUserStatus.Offline) {
+        if (status == ChatUserStatus.Offline) {
             lokiMsg = "Abandono la sala...";
             friends.Remove (user);
         }
 
-        if (status == (int)ChatUserStatus.Invisible) {
+        if (status == ChatUserStatus.Invisible) {
             lokiMsg = "Invisible";             
         }
-        if (status == (int)ChatUserStatus.Away) {
+        if (status == ChatUserStatus.Away) {
             lokiMsg = "Away";                      
         }
 
-        if (status == (int)ChatUserStatus.DND) {
+        if (status == ChatUserStatus.DND) {
             lokiMsg = "DND";           
         }
-        if (status == (int)ChatUserStatus.LFG) {
+        if (status == ChatUserStatus.LFG) {
             lokiMsg = "LFG";          
         }
 
-        if (status == (int)ChatUserStatus.Playing) {
+        if (status == ChatUserStatus.Playing) {
             lokiMsg = "Playing";           
         }
   }
