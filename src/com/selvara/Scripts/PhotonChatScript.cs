@@ -104,14 +104,14 @@ public Text panelConectados;
   public void OnGetMessages(string channelName, string[] senders, object[] messages)
   {
         updateUsersStatus();
-        string lokiMsg = string.Empty;
+        string msgs = string.Empty;
         for(int index = 0; index < messages.Length; index++)
         {
-            lokiMsg = lokiMsg + senders[index] + " : " + messages[index] + "\n";
+            msgs = msgs + senders[index] + " : " + messages[index] + "\n";
         }
-            msgArea.text  += lokiMsg;
+            msgArea.text  += msgs;
             checkText();//checar si ya llegó al limite del scroll
-        Debug.Log("Recibio mensaje: "+ lokiMsg);
+        Debug.Log("Recibio mensaje: "+ msgs);
   }
 
   public void OnPrivateMessage(string sender, object message, string channelName)
@@ -140,28 +140,28 @@ public Text panelConectados;
   public void OnStatusUpdate(string user, int status, bool gotMessage, object message)
   {
         Debug.Log ("OnStatusUpdated; User: " + user + ", Status: " + status + ", gotMessage: " + gotMessage + ", message: " + message);
-        string lokiMsg = string.Empty;
+        string msg = string.Empty;
         if (status == ChatUserStatus.Offline) {
-            lokiMsg = "Abandono la sala...";
+            msg = "Abandono la sala...";
             friends.Remove (user);
         }
 
         if (status == ChatUserStatus.Invisible) {
-            lokiMsg = "Invisible";             
+            msg = "Invisible";             
         }
         if (status == ChatUserStatus.Away) {
-            lokiMsg = "Away";                      
+            msg = "Away";                      
         }
 
         if (status == ChatUserStatus.DND) {
-            lokiMsg = "DND";           
+            msg = "DND";           
         }
         if (status == ChatUserStatus.LFG) {
-            lokiMsg = "LFG";          
+            msg = "LFG";          
         }
 
         if (status == ChatUserStatus.Playing) {
-            lokiMsg = "Playing";           
+            msg = "Playing";           
         }
   }
   public void DebugReturn(DebugLevel level, string message)
