@@ -155,9 +155,9 @@ public class PhotonView : Photon.MonoBehaviour
 
 public class PhotonStream
 {
-    public bool isWriting;
+    public readonly bool isWriting;
     internal readonly List<object> escritos = new List<object>();
-    object[] leidos;
+    readonly object[] leidos;
     int pos;
 
     public PhotonStream(bool write, object[] incomingData)
@@ -170,11 +170,4 @@ public class PhotonStream
     public object ReceiveNext() => leidos[pos++];
 
     public void ResetWriteStream() => escritos.Clear();
-
-    public void SetReadStream(object[] incomingData, byte pos)
-    {
-        isWriting = false;
-        leidos = incomingData;
-        this.pos = pos;
-    }
 }
