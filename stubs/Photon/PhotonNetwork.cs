@@ -166,7 +166,7 @@ public class PhotonStream
         leidos = incomingData;
     }
 
-    public void SendNext(object obj) { if (isWriting) escritos.Add(obj); }
+    public void SendNext(object obj) => escritos.Add(obj);
     public object ReceiveNext() => leidos[pos++];
 
     public void ResetWriteStream() => escritos.Clear();
