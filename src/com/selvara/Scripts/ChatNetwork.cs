@@ -17,7 +17,6 @@ public class ChatNetwork : Photon.MonoBehaviour {
     public GameObject MoldeOnline;
     public GameObject MoldeOnline2;
 
-    GameObject[] obs = new GameObject[1];
 
     public Text labelChat;
     public Text nombreUsuario;
@@ -61,7 +60,6 @@ public class ChatNetwork : Photon.MonoBehaviour {
         if (stream.isWriting)
         {
             //Sincronización Chat solo jugador 2
-            obs[0] = Temp;
             stream.ResetWriteStream();//iniciar lista de items de sincronización
             stream.SendNext(contenedorChat);//para la sincronización de ambos chats corregidos
             stream.SendNext(envioChat1);//indicador de si se envio o modifico un chat  
